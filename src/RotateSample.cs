@@ -1,0 +1,10 @@
+//This file will serve as an example of how to extend iTween
+
+using UnityEngine;
+
+public class RotateSample : MonoBehaviour {
+
+	void Start () {
+		iTween.RotateBy(gameObject, iTween.Hash("x", .25, "easeType", "easeInOutBack", "loopType", "pingPong", "delay", .4));
+	}
+}
