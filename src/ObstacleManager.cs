@@ -203,7 +203,7 @@ public class ObstacleManager : MonoBehaviour
 
     void changeZone(int zone)
     {
-        groupPatterns(petternsList[0]);
+        groupPatterns(petternsList[zone]);
     }
 
     void placeNextGroup() {

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class ObstacleGroupProperties : MonoBehaviour {
+
+	public float lenght;
+	public int DifficultyLevel;
+}

@@ -1,0 +1,11 @@
+public enum ObsticalType {
+	Death,
+	CheckPoint,
+	MovingSound,
+	GroupPassed,
+	zoneGate,
+	win,
+	Add,
+	Subtract,
+	Multiplay
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class PatchProperties : MonoBehaviour {
+
+	public float lenght;
+}

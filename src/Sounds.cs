@@ -1,0 +1,13 @@
+public enum Sounds {
+	buttonTap,
+	checkPoint,
+	moving,
+	zoneCleared,
+	start,
+	gameOver,
+	death,
+	best,
+	Upgrade,
+	boost,
+	hit
+}
