@@ -30,7 +30,7 @@ public class CheckPointScript : MonoBehaviour {
 		}
 		else
 		{
-			PlayerPrefs.SetInt("CpPassedCount",0);
+			PlayerPrefs.SetInt("totalUnlockedCp",0);
 			PlayerPrefs.SetInt("ZonesCleared[0]",0);
 			PlayerPrefs.SetInt("ZonesCleared[1]",0);
 		}

@@ -82,6 +82,19 @@ namespace UnityEngine
             if (c is Behaviour b) { b.started = false; if (b.live) Call(b, "OnEnable"); }
         }
 
+        // A script's public fields come out of the engine's serializer never null: strings, arrays, lists and curves are empty.
+        internal static void Deserialize(Component c)
+        {
+            foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
+            {
+                Type t = f.FieldType;
+                if (f.GetValue(c) != null || f.DeclaringType.Assembly == typeof(Engine).Assembly) continue;
+                if (t == typeof(string)) f.SetValue(c, "");
+                else if (t.IsArray) f.SetValue(c, Array.CreateInstance(t.GetElementType(), 0));
+                else if (t == typeof(AnimationCurve) || t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(t));
+            }
+        }
+
         // Applies a change of activity and sends OnEnable / OnDisable to the scripts whose state it changed.
         internal static void Toggle(GameObject go, Action change)
         {

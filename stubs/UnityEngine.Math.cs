@@ -216,6 +216,7 @@ namespace UnityEngine
     {
         public Keyframe[] keys;
         public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
+        public AnimationCurve() : this(new Keyframe[0]) { }
         public float Evaluate(float t)
         {
             if (keys.Length == 0) return 0;

@@ -16,6 +16,8 @@ namespace UnityEngine
         public int GetInstanceID() => id;
         public static implicit operator bool(Object o) => !ReferenceEquals(o, null);
         public override string ToString() => name;
+        public static T[] FindObjectsOfType<T>() where T : Component =>
+            Engine.objects.Where(g => g.activeInHierarchy).Select(g => g.GetComponent<T>()).Where(c => c != null).ToArray();
 
         // Clones the whole tree, components and fields included; references inside the tree point at the copies.
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
@@ -78,6 +80,7 @@ namespace UnityEngine
         {
             var c = (Component)Activator.CreateInstance(type, true);
             c.gameObject = this;
+            Engine.Deserialize(c);
             components.Add(c);
             Engine.Register(c);
             return c;
