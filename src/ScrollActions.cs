@@ -152,7 +152,8 @@ public class ScrollActions{
                 wantedPos = Mathf.Clamp(wantedPos, min, max);
             else
                 wantedPos = Mathf.Clamp(wantedPos, max, min);
-            wantedPos += Time.deltaTime*0.3f;
+            if (FirstAutoScrol)
+                wantedPos += Time.deltaTime*0.3f;
             pos.y = Mathf.Lerp(pos.y, wantedPos, Time.deltaTime * 6);
         }
         GO.localPosition = pos;
