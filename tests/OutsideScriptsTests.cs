@@ -83,8 +83,14 @@ public class OutsideScriptsTests
 			if (i > 0) Near(q[i] / 3, Shader.GetGlobalVector("_SkyOffset"));
 		}
 		for (int i = 2; i < q.Count; i++) Assert.True((q[i] - q[i - 1]).magnitude < 0.76f, "jump at " + i);
-		for (int i = 115; i < 130; i++) System.Console.WriteLine(i + " " + q[i].x);
-		for (int i = 235; i < 250; i++) System.Console.WriteLine(i + " " + q[i].x);
+		// Each drift of 2 s ends on its whole-number target, held for one frame.
+		Near(q[121] / 2, q[60]);
+		foreach (int i in new[] { 121, 243 })
+		{
+			Assert.Equal(q[i], q[i + 1]);
+			Near(new Vector3(Mathf.Round(q[i].x), Mathf.Round(q[i].y)), q[i]);
+		}
+		Assert.NotEqual(q[121], q[299]);
 	}
 
 	[Fact]
@@ -162,13 +168,13 @@ public class OutsideScriptsTests
 		src.Play();
 		mm.AddComponent<MusicVisualizer>().aSource = src;
 		Go("x").AddComponent<ExampleClass>();
-		var c = new float[3];
+		var c = new float[] { -1, -1, -1 };
 		MusicVisualizer.VisulizeC1 = v => c[0] = v;
 		MusicVisualizer.VisulizeC2 = v => c[1] = v;
 		MusicVisualizer.VisulizeC3 = v => c[2] = v;
 		Engine.Frame();
 		// 2000 Hz is bin 20 of 64 (100 Hz each), in the second of 5 bands (bins 14-25).
-		Assert.True(c[1] > 1e-3 && c[1] > 100 * c[0] && c[1] > 100 * c[2], string.Join(" ", c));
+		Assert.True(c[0] >= 0 && c[2] >= 0 && c[1] > 1e-3 && c[1] > 100 * c[0] && c[1] > 100 * c[2], string.Join(" ", c));
 		Assert.Equal(1022, Debug.lines.Count);
 		Assert.All(Debug.lines, l => Assert.Equal(Color.green, l.color));
 		Assert.Equal(Mathf.Log(320), Debug.lines.OrderBy(l => l.end.y).Last().end.x, 3);
