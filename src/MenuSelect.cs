@@ -88,8 +88,8 @@ public class MenuSelect : MonoBehaviour {
 		CurrentMenu = m;
 		menuList[(int)m].gameObject.SetActive(true);
 		menuList[(int)m].localPosition = new Vector3(0,0,0);
-		menuList[(int)m].gameObject.SendMessage("init");
         EnableCurrentMenuClicks();
+		menuList[(int)m].gameObject.SendMessage("init");
 	}
 
     public void Back()
@@ -111,7 +111,7 @@ public class MenuSelect : MonoBehaviour {
         menuList[(int)PrivousMenu].localPosition = new Vector3(0, 0, 0);
         menuList[(int)PrivousMenu].gameObject.SendMessage("init");
         Menus temp = PrivousMenu;
-        PrivousMenu = CurrentMenu;
+        PrivousMenu = Menus.none;
         CurrentMenu = temp;
     }
 

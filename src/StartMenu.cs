@@ -373,7 +373,7 @@ public class StartMenu : MonoBehaviour {
 
 	private void setCP(int index)
 	{
-		StoredSelectedCP = index;
+		StoredSelectedCP = Mathf.Clamp(index, 0, patchGenerator.CheckPointsPositionList.Length-2);
 		PlayerPrefs.SetInt("StoredSelectedCP",StoredSelectedCP);
 
 		menuSelect.controller.startingCp =  patchGenerator.CheckPointsPositionList[StoredSelectedCP];
