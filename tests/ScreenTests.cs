@@ -192,6 +192,7 @@ public class ScreenTests
 		RunAndDie("BestScore", 900);
 		Assert.Equal(("", "900"), (Play.Text(D + "Titles/Score/text_NewBest"), Play.Text(D + "Titles/BestScore/text")));
 		Assert.Equal(900, PlayerPrefs.GetInt("BestScore"));
+		Assert.Equal(0, Play.Logged("BestScore {"));
 		RunAndDie();
 		Assert.Equal("", Play.Text(D + "Titles/Score/text_NewBest"));
 		Assert.Equal(Play.Score.score, PlayerPrefs.GetInt("BestScore"));

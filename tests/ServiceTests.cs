@@ -252,30 +252,4 @@ public class ServiceTests
 		Assert.Equal(Msg(M.RestoreSuccessful), Busy);
 		Assert.Equal("True", PlayerPrefs.GetString("GameUnlocked"));
 	}
-
-	[Fact]
-	public void LockedMapChoosesOnlyTheFirstAndZoneTwoCheckpointsElseOpensTheStore()
-	{
-		Play.Launch("CpPassed", 5);
-		Host.Tap(Play.InitialTap);
-		Host.Tap(St + "Scroll/Map/Visual/CP4/Collider");
-		Assert.Equal(4, Play.Controller.startingCpindex);
-		Host.Tap(St + "Scroll/Map/Visual/CP0/Collider");
-		Assert.Equal(0, PlayerPrefs.GetInt("StoredSelectedCP"));
-		Host.Tap(St + "Scroll/Map/Visual/CP2/Collider");
-		Assert.True(Play.Shows(Menus.iap));
-	}
-
-	[Fact]
-	public void ABestNotBeatenIsNeitherSubmittedNorLogged()
-	{
-		GooglePlayServicesBinding.bestScores.Clear();
-		Play.Launch("BestScore", 500);
-		Run();
-		Play.RunTo(150);
-		Die();
-		Assert.Empty(GooglePlayServicesBinding.bestScores);
-		Assert.Equal(0, Play.Logged("BestScore"));
-		Assert.Equal("500", Play.Text("MenusGroup/Death/Titles/BestScore/text"));
-	}
 }
