@@ -15,7 +15,7 @@ namespace UnityEngine
         public static readonly List<string> log = new List<string>();
         public static Action<string> Output;
         public static bool quitRequested;
-        public static int frameCount;
+        static int frameCount;
         internal static float realTime;
         internal static readonly List<GameObject> objects = new List<GameObject>();
         static readonly List<Component> components = new List<Component>();

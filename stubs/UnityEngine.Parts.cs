@@ -84,7 +84,7 @@ namespace UnityEngine
     {
         readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
         string playing;
-        public readonly List<string> queued = new List<string>();
+        readonly List<string> queued = new List<string>();
         public AnimationState this[string clip]
         {
             get
