@@ -55,15 +55,15 @@ public static class GameScenes
     }
 
     // A button: the node at path, which the script moves and scales, with the box it hits as a child.
-    static Transform Button(Transform menu, string path, float x, float y, float w = 0.6f, float h = 0.25f) =>
+    public static Transform Button(Transform menu, string path, float x, float y, float w = 0.6f, float h = 0.25f) =>
         Box(Node(menu, path, x, y, -1), "Collider", w, h);
 
-    static TextMesh Text(Transform root, string path) => Node(root, path).gameObject.AddComponent<TextMesh>();
+    public static TextMesh Text(Transform root, string path) => Node(root, path).gameObject.AddComponent<TextMesh>();
     static MeshRenderer Visual(Transform root, string path) => Node(root, path).gameObject.AddComponent<MeshRenderer>();
     static AnimationCurve Linear() => new AnimationCurve(new Keyframe(0, 0), new Keyframe(1, 1));
     static AudioClip Clip(string name, int seconds) => AudioClip.Create(name, seconds * 100, 1, 100, false);
 
-    static T Menu<T>(Transform group, string name) where T : MonoBehaviour => Make(name, group).AddComponent<T>();
+    public static T Menu<T>(Transform group, string name) where T : MonoBehaviour => Make(name, group).AddComponent<T>();
 
     static void BuildGameScene()
     {

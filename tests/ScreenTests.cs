@@ -266,32 +266,15 @@ public class ScreenTests
 		Assert.Equal("Quit HEX", Play.Text(P + "Titles/header/text"));
 	}
 
-	static Transform Node(Transform parent, string name, float y = 0)
-	{
-		Transform t = new GameObject(name).transform;
-		t.parent = parent;
-		t.localPosition = new Vector3(0, y, -1);
-		return t;
-	}
-
-	static Transform Button(Transform menu, string name, float y)
-	{
-		Transform box = Node(Node(menu, name, y), "Collider");
-		box.localPosition = Vector3.zero;
-		box.localScale = new Vector3(0.6f, 0.25f, 0.2f);
-		box.gameObject.AddComponent<BoxCollider>();
-		return box;
-	}
-
 	[Fact]
 	public void PausedMenuShowsTheScoreAndResumesRestartsOrQuits()
 	{
 		Run();
-		Transform menu = Node(GameObject.Find("MenusGroup").transform, "Paused");
-		PausedMenu paused = menu.gameObject.AddComponent<PausedMenu>();
+		PausedMenu paused = GameScenes.Menu<PausedMenu>(GameObject.Find("MenusGroup").transform, "Paused");
+		Transform menu = paused.transform;
 		paused.cam = Play.Get<Camera>("MenuCamera");
-		Node(Node(Node(menu, "Titles"), "Score"), "text").gameObject.AddComponent<TextMesh>();
-		paused.buttonTlist = new[] { Button(menu, "Resume", 0), Button(menu, "Restart", -1), Button(menu, "Quit", -2) };
+		GameScenes.Text(menu, "Titles/Score/text");
+		paused.buttonTlist = new[] { GameScenes.Button(menu, "Resume", 0, 0), GameScenes.Button(menu, "Restart", 0, -1), GameScenes.Button(menu, "Quit", 0, -2) };
 		Host.Frames(1);
 		Play.Menus.menuList = Play.Menus.menuList.Append(menu).ToArray();
 		Play.Controller.PauseGame();
