@@ -88,7 +88,6 @@ public static class GameScenes
 
         // The menus stand apart from the track, before their own camera.
         menuCamera = Make("MenuCamera", null, 0, 1000, -10).AddComponent<Camera>();
-        menuCamera.orthographic = true;
         Transform group = Make("MenusGroup", null, 0, 1000).transform;
         var menus = new Transform[] {
             BuildInitial(group), BuildStart(group, patches), BuildHud(group), BuildDeath(group),

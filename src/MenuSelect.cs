@@ -111,7 +111,7 @@ public class MenuSelect : MonoBehaviour {
         menuList[(int)PrivousMenu].localPosition = new Vector3(0, 0, 0);
         menuList[(int)PrivousMenu].gameObject.SendMessage("init");
         Menus temp = PrivousMenu;
-        PrivousMenu = Menus.none;
+        PrivousMenu = CurrentMenu;
         CurrentMenu = temp;
     }
 

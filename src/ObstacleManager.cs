@@ -117,7 +117,7 @@ public class ObstacleManager : MonoBehaviour
     {
         ObsGroupEndPointList = new LinkedList<float>();
 
-        groupPatterns(patternsPrefabsZone1);
+        groupPatterns(petternsList[controller.startingZone]);
 
         nextGroupZ = 100 + controller.getStartPoint();
         currentGroupEndZ = 0.0f;

@@ -143,10 +143,8 @@ public class PatchGenerator : MonoBehaviour
             if (CheckPoint.position.z > 0) {
                 playerController.playCheckPointAnim();
                 yield return new WaitForSeconds(2);
-                setCheckpoint(newPos);
-                
-
             }
+            setCheckpoint(newPos);
         }
         
     }

@@ -12,13 +12,11 @@ public class PlayerController : MonoBehaviour {
 	private float laneX;
 	private Controller controller;
 	private CameraFollow cameraFollow;
-	private PatchTerrainController patchTerrainController;
 
 	void Start () {
 		PlayerStartPos = transform.position;
 		controller = GameObject.Find("Controller").GetComponent<Controller>();
 		cameraFollow = GameObject.Find("CamPointGroup").GetComponent<CameraFollow>();
-		patchTerrainController = GameObject.Find("PatchesGroup").GetComponent<PatchTerrainController>();
 	}
 
 	void OnEnable()
@@ -49,7 +47,7 @@ public class PlayerController : MonoBehaviour {
 		cameraFollow.laneSwitch(lane);
 
 		float z = transform.position.z + speed * speedMul * Time.deltaTime;
-		transform.position = patchTerrainController.getPosition(new Vector3(PlayerStartPos.x + laneX, PlayerStartPos.y, z));
+		transform.position = new Vector3(PlayerStartPos.x + laneX, PlayerStartPos.y, z);
 	}
 
 	public void playCheckPointAnim()

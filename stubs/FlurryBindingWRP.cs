@@ -1,5 +1,4 @@
 // Stand-in for the Flurry analytics binding: each call writes one Debug.Log line.
-using System;
 using UnityEngine;
 
 public static class FlurryBindingWRP

@@ -161,9 +161,9 @@ namespace UnityEngine
             contacts = now;
         }
 
-        internal static List<RaycastHit> Hits(Ray ray, float distance, int mask) =>
+        internal static List<RaycastHit> Hits(Ray ray, float distance) =>
             components.OfType<BoxCollider>()
-                .Where(c => c.gameObject.activeInHierarchy && (mask & (1 << c.gameObject.layer)) != 0)
+                .Where(c => c.gameObject.activeInHierarchy)
                 .Select(c => new RaycastHit { transform = c.transform, distance = c.Hit(ray) })
                 .Where(h => h.distance >= 0 && h.distance <= distance).OrderBy(h => h.distance).ToList();
 
@@ -325,40 +325,36 @@ namespace UnityEngine
     {
         public static bool Raycast(Ray ray, out RaycastHit hit, float distance, int layerMask = -1)
         {
-            var hits = Engine.Hits(ray, distance, layerMask);
+            var hits = Engine.Hits(ray, distance);
             hit = hits.FirstOrDefault();
             return hits.Count > 0;
         }
-        public static RaycastHit[] RaycastAll(Ray ray, float distance) => Engine.Hits(ray, distance, -1).ToArray();
+        public static RaycastHit[] RaycastAll(Ray ray, float distance) => Engine.Hits(ray, distance).ToArray();
     }
 
+    // An orthographic camera: only the menu camera casts rays.
     public class Camera : Behaviour
     {
-        public bool orthographic;
         public float orthographicSize = 5;
-        public float fieldOfView = 60;
 
-        // The point on the near plane (orthographic) or the direction (perspective) in the camera's frame.
+        // The point on the near plane in the camera's frame.
         Vector3 Local(float sx, float sy)
         {
             float u = sx / Screen.width * 2 - 1, v = sy / Screen.height * 2 - 1, aspect = Screen.width / (float)Screen.height;
-            float half = orthographic ? orthographicSize : (float)Math.Tan(fieldOfView * Mathf.Deg2Rad / 2);
-            return new Vector3(u * half * aspect, v * half, orthographic ? 0 : 1);
+            return new Vector3(u * orthographicSize * aspect, v * orthographicSize, 0);
         }
 
         public Ray ScreenPointToRay(Vector3 p)
         {
             Quaternion q = transform.rotation;
-            Vector3 l = Local(p.x, p.y);
-            return orthographic ? new Ray(transform.position + q * l, q * Vector3.forward) : new Ray(transform.position, q * l);
+            return new Ray(transform.position + q * Local(p.x, p.y), q * Vector3.forward);
         }
 
         public Vector3 WorldToScreenPoint(Vector3 p)
         {
             Vector3 l = Quaternion.Inverse(transform.rotation) * (p - transform.position);
             Vector3 unit = Local(Screen.width, Screen.height);
-            float k = orthographic ? 1 : l.z;
-            return new Vector3((l.x / k / unit.x + 1) / 2 * Screen.width, (l.y / k / unit.y + 1) / 2 * Screen.height, l.z);
+            return new Vector3((l.x / unit.x + 1) / 2 * Screen.width, (l.y / unit.y + 1) / 2 * Screen.height, l.z);
         }
     }
 }

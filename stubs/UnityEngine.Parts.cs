@@ -10,11 +10,11 @@ namespace UnityEngine
 
     public class Material : Object
     {
-        readonly Dictionary<string, Vector2> scales = new Dictionary<string, Vector2>(), offsets = new Dictionary<string, Vector2>();
+        readonly Dictionary<string, Vector2> scales = new Dictionary<string, Vector2>();
         public Texture mainTexture;
         public Vector2 mainTextureScale { get { return scales.TryGetValue("_MainTex", out Vector2 v) ? v : new Vector2(1, 1); } set { scales["_MainTex"] = value; } }
         public void SetTextureScale(string name, Vector2 scale) => scales[name] = scale;
-        public void SetTextureOffset(string name, Vector2 offset) => offsets[name] = offset;
+        public void SetTextureOffset(string name, Vector2 offset) { }
     }
 
     public class Mesh : Object
@@ -84,7 +84,6 @@ namespace UnityEngine
     {
         readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
         string playing;
-        readonly List<string> queued = new List<string>();
         public AnimationState this[string clip]
         {
             get
@@ -93,8 +92,8 @@ namespace UnityEngine
                 return s;
             }
         }
-        public bool Play(string clip) { playing = clip; queued.Clear(); return true; }
-        public void PlayQueued(string clip) => queued.Add(clip);
+        public bool Play(string clip) { playing = clip; return true; }
+        public void PlayQueued(string clip) { }
         public bool IsPlaying(string clip) => playing == clip;
     }
 
@@ -179,7 +178,7 @@ namespace UnityEngine
         public static void DrawLine(Vector3 from, Vector3 to) => drawn.Add(("Line", from, to, color));
     }
 
-    // What a frame lays out is kept in laidOut; a Button reports a click that the host queued for its text.
+    // What a frame lays out is kept in laidOut; a Button reports a click that a test put in clicks for its text.
     public static class GUILayout
     {
         public static readonly List<string> laidOut = new List<string>();

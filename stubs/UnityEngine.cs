@@ -15,7 +15,6 @@ namespace UnityEngine
         public virtual string name { get { return objectName; } set { objectName = value; } }
         public int GetInstanceID() => id;
         public static implicit operator bool(Object o) => !ReferenceEquals(o, null);
-        public override string ToString() => name;
         public static T[] FindObjectsOfType<T>() where T : Component =>
             Engine.objects.Where(g => g.activeInHierarchy).Select(g => g.GetComponent<T>()).Where(c => c != null).ToArray();
 
@@ -57,7 +56,6 @@ namespace UnityEngine
     {
         internal List<Component> components = new List<Component>();
         bool active = true;
-        public int layer;
 
         public GameObject(string name)
         {

@@ -88,7 +88,7 @@ public class OutsideScriptsTests
 		foreach (int i in new[] { 121, 243 })
 		{
 			Assert.Equal(q[i], q[i + 1]);
-			Near(new Vector3(Mathf.Round(q[i].x), Mathf.Round(q[i].y)), q[i]);
+			Near(new Vector3(Mathf.Round(q[i].x), Mathf.Round(q[i].y), 0), q[i]);
 		}
 		Assert.NotEqual(q[121], q[299]);
 	}
@@ -196,7 +196,8 @@ public class OutsideScriptsTests
 		Assert.True(off.enabled && !on.enabled);
 		c.setFillVal(0.8f);
 		Near(new Vector3(1, 1.6f, 1), fill.transform.localScale);
-		Near(new Vector2(1, 1.6f), vis.material.mainTextureScale);
+		Vector2 scale = vis.material.mainTextureScale;
+		Near(new Vector3(1, 1.6f, 0), new Vector3(scale.x, scale.y, 0));
 		Assert.True(on.enabled && !off.enabled);
 		Frames(235);
 		Near(Vector3.zero, text.localPosition);
@@ -232,7 +233,6 @@ public class OutsideScriptsTests
 	static ScrollActions Scroller(out Transform group)
 	{
 		var cam = Go("cam").AddComponent<Camera>();
-		cam.orthographic = true;
 		cam.transform.position = new Vector3(0, 0, -10);
 		var area = Go("area");
 		area.AddComponent<BoxCollider>();
@@ -246,7 +246,7 @@ public class OutsideScriptsTests
 	// Holds the pointer px pixels up and right of the screen centre for n frames, scrolling each frame.
 	static void Run(System.Action scroll, float px, bool down, int n)
 	{
-		Input.mousePosition = new Vector3(360 + px, 640 + px);
+		Input.mousePosition = new Vector3(360 + px, 640 + px, 0);
 		Input.SetMouseButton(down);
 		for (int i = 0; i < n; i++) { scroll(); Engine.Frame(); }
 	}
@@ -255,7 +255,7 @@ public class OutsideScriptsTests
 	public void ScrollActionsDragWithinTheBoundsPlusPaddingAndSettleInsideOnRelease()
 	{
 		var modes = new System.Action<ScrollActions>[] { s => s.HorizontalScroll(-1, 1), s => s.VerticalScroll(-1, 1), s => s.BothScroll(new Rect(-1, -1, 2, 2)) };
-		var moved = new[] { new Vector3(1, 0), new Vector3(0, 1), new Vector3(1, 1) };
+		var moved = new[] { new Vector3(1, 0, 0), new Vector3(0, 1, 0), new Vector3(1, 1, 0) };
 		for (int k = 0; k < 3; k++)
 		{
 			Engine.LoadScene("t");
@@ -280,7 +280,7 @@ public class OutsideScriptsTests
 		Assert.True(y > 0.2f, "y " + y);
 		Run(() => s.VerticalAutoScroll(0, 9), 0, true, 2);
 		Run(() => s.VerticalAutoScroll(0, 9), 0, false, 60);
-		Near(new Vector3(0, y), g.localPosition);
+		Near(new Vector3(0, y, 0), g.localPosition);
 	}
 
 	[Fact]
@@ -294,7 +294,7 @@ public class OutsideScriptsTests
 		{
 			Frames(f - done);
 			done = f;
-			Near(new Vector3((float)x, 0), m.position, .01f);
+			Near(new Vector3((float)x, 0, 0), m.position, .01f);
 			Assert.Equal(a, 2 * System.Math.Atan2(r.rotation.x, r.rotation.w) * 180 / System.Math.PI, 0.1);
 		}
 	}

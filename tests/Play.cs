@@ -40,10 +40,20 @@ static class Play
     public static string Text(string path) => Get<TextMesh>(path).text;
     public static int Logged(string line) => Engine.log.Count(l => l.Contains(line));
 
-    // Moves the player on along the track to distance d (in the score's units) and runs a frame.
+    // Plays frames until the player has run to distance d (in the score's units) or the run has ended.
     public static void RunTo(float d)
     {
-        Player.position = new Vector3(0, 0, d * Controller.DistanceFactor);
-        Host.Frames(1);
+        for (int i = 0; i < 100000 && !Controller.gamePaused && Player.position.z < d * Controller.DistanceFactor; i++)
+            Host.Frames(1);
     }
+
+    // Leaves each zone the one pattern that blocks the left lane alone; to be called before the run starts.
+    public static void LeftOnly()
+    {
+        var m = Get<ObstacleManager>("ObstacleManager");
+        foreach (var zone in new[] { m.patternsPrefabsZone1, m.patternsPrefabsZone2, m.patternsPrefabsZone3 })
+            zone.RemoveAll(p => !p.name.EndsWith(" Left"));
+    }
+
+    public static void Tilt(float x) => Input.acceleration = new Vector3(x, 0, 0);
 }

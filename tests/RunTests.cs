@@ -16,13 +16,6 @@ public class RunTests
 	static Transform[] Obstacles() => Object.FindObjectsOfType<CollisionHandler>().Select(c => c.transform.parent)
 		.Where(o => o.parent?.name == "ObstacleManager").OrderBy(o => o.position.z).ToArray();
 
-	// Moves the farthest active obstacle onto the player.
-	static void Hit()
-	{
-		Obstacles().Last().position = Play.Player.position;
-		Host.Frames(1);
-	}
-
 	[Fact]
 	public void ARunMovesScoresCurvesAndKeepsPlacingPatchesAndObstacles()
 	{
@@ -49,14 +42,12 @@ public class RunTests
 		Play.Launch();
 		Play.StartRun();
 		NoObstacles();
-		var track = Play.Get<PatchTerrainController>("PatchesGroup");
-		float Lane() => Play.Player.position.x - track.getPositionZero(Play.Player.position).x;
-		Input.acceleration = new Vector3(1, 0, 0);
+		Play.Tilt(1);
 		Host.Frames(60);
-		Assert.InRange(Lane(), 0.85f, 1.15f);
-		Input.acceleration = new Vector3(-1, 0, 0);
+		Assert.InRange(Play.Player.position.x, 0.99f, 1.01f);
+		Play.Tilt(-1);
 		Host.Frames(60);
-		Assert.InRange(Lane(), -1.15f, -0.85f);
+		Assert.InRange(Play.Player.position.x, -1.01f, -0.99f);
 	}
 
 	[Fact]
@@ -91,45 +82,55 @@ public class RunTests
 	}
 
 	[Fact]
+	public void AfterAZonesEndTheGateStandsAtTheNextCheckpoint()
+	{
+		Play.Launch();
+		Play.StartRun();
+		NoObstacles();
+		Transform gate = GameObject.Find("PatchesGroup/CheckPoint").transform;
+		Play.RunTo(999);
+		Assert.Equal(1098 * 4, gate.position.z);
+		Play.RunTo(1099);
+		Assert.Equal(4, Engine.log.Count(l => l == "CheckPoint")); // the gates at 99, 299, 599 and 1098 were hit
+	}
+
+	[Fact]
 	public void AtAZonesEndTheNextZonesPatchesAndObstaclesArePlaced()
 	{
 		Play.Launch("GameUnlocked", "True", "CpPassed", 3, "StoredSelectedCP", 3);
+		Play.LeftOnly();
 		Play.StartRun();
 		Assert.False(Placed("Wall"));
-		Play.RunTo(950);
+		Play.RunTo(1010);
 		Assert.True(Placed("Wall"));
-		Host.Frames(30);
 		Assert.Contains(Patches("Zone2Patch"), p => p.position.z > Play.Player.position.z);
 		Assert.Equal(0, Play.Logged("Error"));
 	}
 
 	[Fact]
-	public void AZoneChangeFromALaterZonePicksThatZonesPatterns()
-	{
-		Play.Launch("GameUnlocked", "True", "CpPassed", 7, "StoredSelectedCP", 7);
-		Play.StartRun();
-		Play.RunTo(1950);
-		Assert.True(Placed("Spike"));
-		Assert.False(Placed("Wall"));
-	}
-
-	[Fact]
-	public void ARunFromALaterCheckpointScoresFromThatCheckpoint()
+	public void ARunFromALaterCheckpointScoresFromThereAndPlacesThatZonesPatterns()
 	{
 		Play.Launch("CpPassed", 4, "StoredSelectedCP", 4);
 		Play.StartRun();
 		Assert.InRange(Play.Score.score, 999, 1001);
 		Assert.Equal(1098 - Play.Score.score + "", Play.Text(Hud + "NextCp/text"));
+		Assert.True(Placed("Wall"));
+		Assert.False(Placed("Block"));
 	}
 
 	[Fact]
-	public void HittingADeathObstaclePausesPlaysTheSoundsAndOpensTheDeathScreenTwoSecondsLater()
+	public void AFreeLanePassesThePatternAndItsBlockedLaneEndsTheRunWithTheSoundsAndTheDeathScreenTwoSecondsLater()
 	{
 		Play.Launch();
+		Play.LeftOnly();
 		Play.StartRun();
-		Host.Frames(70); // the taps' sounds end
-		Hit();
+		Play.RunTo(90); // no obstacle stands near the gate at 99
+		Assert.False(Play.Controller.gameOverFlag);
+		Play.Tilt(-0.5f);
+		Play.RunTo(200);
 		Assert.True(Play.Controller.gameOverFlag && Play.Controller.gamePaused);
+		Assert.InRange(Play.Player.position.x, -1.01f, -0.99f);
+		Assert.Equal(1, Play.Logged("Collision With Block"));
 		// Voice17 is the death sound, Voice20 the game-over one.
 		Assert.Equal(1, Voice("Voice17") * Voice("Voice20"));
 		Host.Frames(110);
@@ -142,15 +143,17 @@ public class RunTests
 	public void ASecondHitEndsTheRunOnceButARestartedRunEndsAgain()
 	{
 		Play.Launch();
+		Play.LeftOnly();
 		Play.StartRun();
-		Host.Frames(70);
-		Hit();
-		Hit();
+		Play.Tilt(-0.5f);
+		Play.RunTo(200);
+		Play.Score.Death(); // a second obstacle touched in the same frame
 		Assert.Equal(1, Voice("Voice17"));
 		Host.Frames(130);
 		Host.Tap("MenusGroup/Death/Buttons/Restart/Collider");
 		Assert.False(Play.Controller.gameOverFlag);
-		Hit();
+		Host.Tap(Play.HudTap);
+		Play.RunTo(200);
 		Host.Frames(130);
 		Assert.Equal(2, Play.Logged("Should be android"));
 	}
@@ -220,8 +223,10 @@ public class RunTests
 		handler.brakeAnimList = new Animation[1];
 		number.AddComponent<SetupUnifiedNumber>().init("+1");
 		Assert.Equal("+1", text.text);
-		number.transform.position = Play.Player.position;
-		Host.Frames(1);
+		Play.StartRun();
+		NoObstacles();
+		number.transform.position = Play.Player.position + new Vector3(0, 0, 5);
+		Host.Frames(30);
 		Assert.True(fx.isPlaying);
 		Assert.Equal(0, Play.Logged("Error"));
 	}

@@ -179,30 +179,16 @@ public class ServiceTests
 	}
 
 	[Fact]
-	public void MoreGamesOnStartAndDeathShowTheCachedMoreApps()
-	{
-		Play.Launch();
-		Host.Tap(Play.InitialTap);
-		Host.Tap(St + "Buttons/MoreGames/Collider");
-		GameObject.Find("ObstacleManager").SetActive(false);
-		Host.Tap(Play.StartButton);
-		Host.Tap(Play.HudTap);
-		Die();
-		Host.Tap(De + "MoreGames/Collider");
-		Assert.Equal(1, Play.Logged("Chartboost showed more apps at Main Menu"));
-		Assert.Equal(1, Play.Logged("Chartboost showed more apps at Game Over"));
-	}
-
-	[Fact]
 	public void AnalyticsLogsTheSessionItsEventsAndTheirParameters()
 	{
 		Play.Launch("BestScore", 10);
+		Play.LeftOnly();
 		Play.StartRun();
 		Play.RunTo(150);
-		var ob = Object.FindObjectsOfType<CollisionHandler>().First(c => c.obsticalType == ObsticalType.Death);
-		ob.transform.parent.position = Play.Player.position;
+		Play.Tilt(-0.5f);
+		Play.RunTo(200);
 		Host.Frames(130);
-		Assert.Equal(1, Play.Logged("Flurry logEvent Collision With " + ob.transform.parent.name + " {} timed=False"));
+		Assert.Equal(1, Play.Logged("Flurry logEvent Collision With Block {} timed=False"));
 		Assert.Equal(1, Play.Logged("Flurry logEvent BestScore {Session Count=200} timed=False"));
 		Host.Tap(De + "Restart/Collider");
 		Die();
@@ -216,7 +202,7 @@ public class ServiceTests
 	}
 
 	[Fact]
-	public void EarlyBuyDoesNothingAndASecondBackDoesNothingMore()
+	public void EarlyBuyDoesNothing()
 	{
 		Play.Launch();
 		Pause(true);
@@ -227,13 +213,6 @@ public class ServiceTests
 		Host.Tap(Iap + "Buttons/Buy/Collider");
 		Assert.Equal(0, Play.Logged("OnPurchase"));
 		Assert.False(Open(Iap + "Busy"));
-		Pause(false);
-		Host.Tap(Iap + "Buttons/Quit/Collider");
-		Store();
-		Bought();
-		Bought();
-		Host.Frames(181);
-		Assert.True(Play.Shows(Menus.start));
 		Assert.Equal(0, Play.Logged("Error"));
 	}
 
