@@ -76,6 +76,12 @@ public static class Host
             Console.WriteLine(PathOf(text.transform) + ": " + text.text.Replace("\n", "\\n"));
         GameObject controller = GameObject.Find("Controller"), player = GameObject.Find("Player");
         if (controller != null) Console.WriteLine("score: " + controller.GetComponent<ScoreManagers>().score);
-        if (player != null) Console.WriteLine("player: " + player.transform.position);
+        if (player == null) return;
+        Console.WriteLine("player: " + player.transform.position);
+        // What stands on the track in the next 200 units: obstacles and gates.
+        float z = player.transform.position.z;
+        foreach (Transform t in UnityEngine.Object.FindObjectsOfType<CollisionHandler>().Select(c => c.transform)
+            .Where(t => t.position.z > z && t.position.z < z + 200).OrderBy(t => t.position.z))
+            Console.WriteLine("ahead: " + t.parent.name + " " + t.position);
     }
 }
