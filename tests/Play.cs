@@ -54,6 +54,4 @@ static class Play
         foreach (var zone in new[] { m.patternsPrefabsZone1, m.patternsPrefabsZone2, m.patternsPrefabsZone3 })
             zone.RemoveAll(p => !p.name.EndsWith(" Left"));
     }
-
-    public static void Tilt(float x) => Input.acceleration = new Vector3(x, 0, 0);
 }

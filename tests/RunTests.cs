@@ -42,10 +42,10 @@ public class RunTests
 		Play.Launch();
 		Play.StartRun();
 		NoObstacles();
-		Play.Tilt(1);
+		Host.Command("tilt 1");
 		Host.Frames(60);
 		Assert.InRange(Play.Player.position.x, 0.99f, 1.01f);
-		Play.Tilt(-1);
+		Host.Command("tilt -1");
 		Host.Frames(60);
 		Assert.InRange(Play.Player.position.x, -1.01f, -0.99f);
 	}
@@ -126,7 +126,7 @@ public class RunTests
 		Play.StartRun();
 		Play.RunTo(90); // no obstacle stands near the gate at 99
 		Assert.False(Play.Controller.gameOverFlag);
-		Play.Tilt(-0.5f);
+		Host.Command("tilt -0.5");
 		Play.RunTo(200);
 		Assert.True(Play.Controller.gameOverFlag && Play.Controller.gamePaused);
 		Assert.InRange(Play.Player.position.x, -1.01f, -0.99f);
@@ -145,7 +145,7 @@ public class RunTests
 		Play.Launch();
 		Play.LeftOnly();
 		Play.StartRun();
-		Play.Tilt(-0.5f);
+		Host.Command("tilt -0.5");
 		Play.RunTo(200);
 		Play.Score.Death(); // a second obstacle touched in the same frame
 		Assert.Equal(1, Voice("Voice17"));

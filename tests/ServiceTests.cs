@@ -185,7 +185,7 @@ public class ServiceTests
 		Play.LeftOnly();
 		Play.StartRun();
 		Play.RunTo(150);
-		Play.Tilt(-0.5f);
+		Host.Command("tilt -0.5");
 		Play.RunTo(200);
 		Host.Frames(130);
 		Assert.Equal(1, Play.Logged("Flurry logEvent Collision With Block {} timed=False"));
