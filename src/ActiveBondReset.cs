@@ -39,7 +39,7 @@ public class ActiveBondReset : MonoBehaviour {
 		float magnitude  = renderer.bounds.extents.magnitude;
 		Vector3 extents   = renderer.bounds.extents; 
 		Gizmos.color = Color.red;
-		Gizmos.DrawWireCube(center, extents);
+		Gizmos.DrawWireCube(center, extents * 2);
 
 
 	}

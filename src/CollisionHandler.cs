@@ -88,6 +88,8 @@ public class CollisionHandler : MonoBehaviour {
 				{
 					anim=transform.parent.Find("Visual/obstacle_anim/NegativeCollectionFX");
 				}
+				if(anim==null)
+					continue;
 
 
 				anim.position=Vector3.zero;

@@ -131,7 +131,8 @@ public class DeathMenu : MonoBehaviour {
 	
 	
 	void Update(){
-		doButtonAction (this.buttonActions.getButtonClicks ());
+		if(!clicksDisabled)
+			doButtonAction (this.buttonActions.getButtonClicks ());
 		
 	}
 	

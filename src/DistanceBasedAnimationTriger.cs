@@ -59,7 +59,7 @@ public class DistanceBasedAnimationTriger : MonoBehaviour {
 		}
 		if (clipName.Contains ("Moving")) {
 			trigerDistance=25+trigerIncrement;
-		}else
+		}else if (trigerDistance==6f)//none of the above set it
 		{
 			trigerDistance=40+trigerIncrement;
 		}
@@ -122,6 +122,10 @@ public class DistanceBasedAnimationTriger : MonoBehaviour {
 		if (state == 1) {
 						deployAbsBoom=true;		
 				}
+	}
+	void OnDestroy()
+	{
+		ScoreManagers.absBoom-=AbsBoom;
 	}
 
 }

@@ -100,7 +100,8 @@ public class HudMenu : MonoBehaviour {
 	
 	
 	void Update(){
-		
+		if(clicksDisabled)
+			return;
 		doButtonAction (this.buttonActions.getButtonClicks ());
 		
 		if(Input.GetKeyDown(KeyCode.Escape)) 

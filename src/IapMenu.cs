@@ -120,7 +120,8 @@ public class IapMenu : MonoBehaviour {
 	}
 	
 	void Update(){
-		
+		if(clicksDisabled)
+			return;
 		if (!storeBusy) {
 		
 			doButtonAction (this.buttonActions.getButtonClicks ());

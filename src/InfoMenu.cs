@@ -39,7 +39,8 @@ public class InfoMenu : MonoBehaviour {
 
 	
 	private void Update (){
-		doButtonAction(buttonActions.getButtonClicks ());
+		if(!clicksDisabled)
+			doButtonAction(buttonActions.getButtonClicks ());
 		scrollActions.VerticalAutoScroll (-0.7f, 9);
 	}
 

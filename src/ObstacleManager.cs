@@ -116,6 +116,7 @@ public class ObstacleManager : MonoBehaviour
     void reInit()
     {
         ObsGroupEndPointList = new LinkedList<float>();
+        ObsGroupList = new LinkedList<Transform>();
 
         groupPatterns(petternsList[controller.startingZone]);
 
@@ -220,7 +221,7 @@ public class ObstacleManager : MonoBehaviour
             tTr[i] = tempObs.transform.GetChild(i);
         }
 
-        for (int i = 1; i <= tTr.Length - 2; i++)
+        for (int i = 1; i <= tTr.Length - 1; i++)
         {
             for (int j = 0; j <= tTr.Length - 2; j++)
             {

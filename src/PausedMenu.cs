@@ -33,7 +33,8 @@ public class PausedMenu : MonoBehaviour {
 
     private void Update()
     {
-        doButtonAction(buttonActions.getButtonClicks());
+        if (!clicksDisabled)
+            doButtonAction(buttonActions.getButtonClicks());
     }
 
     private void doButtonAction(int index)

@@ -64,7 +64,7 @@ public class PopUp : MonoBehaviour {
 
 	public void setTextAuto(string Disc){
         discriptionText.characterSize = 0.4f;
-		Disc = Disc.Replace ("\n", string.Empty);
+		Disc = Disc.Replace ("\n", " ");
 		float len = Disc.Length;
         int lineLength = 22;
         int LimitLines = 4;

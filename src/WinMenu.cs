@@ -76,7 +76,8 @@ public class WinMenu : MonoBehaviour {
 	}
 	// Update is called once per frame
 	void Update () {
-		doButtonAction(buttonActions.getButtonClicks());
+		if(!clicksDisabled)
+			doButtonAction(buttonActions.getButtonClicks());
 	}
 
 	void doButtonAction(int index)

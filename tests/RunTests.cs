@@ -209,25 +209,44 @@ public class RunTests
 	}
 
 	[Fact]
-	public void ANumberShowsItsValueAndPlaysItsSignsEffectWhenHit()
+	public void ANumberShowsItsValueAndPlaysItsSignsEffectWhenHitAndAMultiplierHasNoEffectToPlay()
 	{
 		Play.Launch();
-		GameObject Go(string name, GameObject parent) { var g = new GameObject(name); g.transform.parent = parent.transform; return g; }
-		var number = new GameObject("Number");
-		var text = Go("text", number).AddComponent<TextMesh>();
-		var fx = Go("positiveCollectionFX", Go("obstacle_anim", Go("Visual", number))).AddComponent<ParticleSystem>();
-		var box = Go("Collider", number);
-		box.AddComponent<BoxCollider>();
-		var handler = box.AddComponent<CollisionHandler>();
-		handler.obsticalType = ObsticalType.Add;
-		handler.brakeAnimList = new Animation[1];
-		number.AddComponent<SetupUnifiedNumber>().init("+1");
-		Assert.Equal("+1", text.text);
 		Play.StartRun();
 		NoObstacles();
-		number.transform.position = Play.Player.position + new Vector3(0, 0, 5);
-		Host.Frames(30);
-		Assert.True(fx.isPlaying);
+		GameObject Go(string name, GameObject parent) { var g = new GameObject(name); g.transform.parent = parent.transform; return g; }
+		Transform Number(string value, ObsticalType type, float ahead)
+		{
+			var number = new GameObject("Number");
+			Go("text", number).AddComponent<TextMesh>();
+			Go("positiveCollectionFX", Go("obstacle_anim", Go("Visual", number))).AddComponent<ParticleSystem>();
+			var box = Go("Collider", number);
+			box.AddComponent<BoxCollider>();
+			var handler = box.AddComponent<CollisionHandler>();
+			handler.obsticalType = type;
+			handler.brakeAnimList = new Animation[1];
+			number.AddComponent<SetupUnifiedNumber>().init(value);
+			number.transform.position = Play.Player.position + new Vector3(0, 0, ahead);
+			return number.transform;
+		}
+		Transform plus = Number("+1", ObsticalType.Add, 5), times = Number("x2", ObsticalType.Multiplay, 10);
+		Assert.Equal("+1", plus.Find("text").GetComponent<TextMesh>().text);
+		Host.Frames(45);
+		Assert.Equal(2, Play.Logged("Collision With Number"));
+		bool Fx(Transform number) => number.Find("Visual/obstacle_anim/positiveCollectionFX").GetComponent<ParticleSystem>().isPlaying;
+		Assert.True(Fx(plus) && !Fx(times));
 		Assert.Equal(0, Play.Logged("Error"));
+	}
+
+	[Fact]
+	public void AnObstaclePlaysItsClipOnlyOnceThePlayerIsWithinItsClipsDistance()
+	{
+		Play.Launch();
+		Play.StartRun();
+		Transform block = Obstacles().First(o => o.position.z > Play.Player.position.z);
+		var clip = block.GetComponent<Animation>();
+		while (block.position.z - Play.Player.position.z > 41) { Assert.False(clip.IsPlaying("make")); Host.Frames(1); }
+		Host.Frames(5); // a "make" clip starts 25 + 15 units ahead
+		Assert.True(clip.IsPlaying("make"));
 	}
 }
