@@ -13,7 +13,7 @@ public class vertexRotation : MonoBehaviour
 		// compounded.
 		base.transform.position = this.initialPos;
 		// Converts degrees to radians; 90 becomes about 1.5708.
-		Matrix4x4 m = this.rotate(this.angles * 0.017453292f, base.transform.position);
+		Matrix4x4 m = this.rotate(this.angles * Mathf.Deg2Rad, base.transform.position);
 		// With w = 1 and no translation column, the point turns about the world origin.
 		base.transform.position = m * new Vector4(base.transform.position.x, base.transform.position.y, base.transform.position.z, 1f);
 		GameObject.Find("GameObject").transform.localEulerAngles = new Vector3(this.angles.x, this.angles.y, this.angles.z);
@@ -21,36 +21,36 @@ public class vertexRotation : MonoBehaviour
 
 	private Matrix4x4 rotate(Vector3 r, Vector3 d)
 	{
-		float x = Mathf.Cos(r.x);
-		float y = Mathf.Cos(r.y);
-		float z = Mathf.Cos(r.z);
-		float x2 = Mathf.Sin(r.x);
-		float y2 = Mathf.Sin(r.y);
-		float z2 = Mathf.Sin(r.z);
-        Matrix4x4 matrix4x = new Matrix4x4();
-        matrix4x.SetRow(0, new Vector4(1f, 0f, 0f, 0f));
-		matrix4x.SetRow(1, new Vector4(0f, x, -x2, 0f));
-		matrix4x.SetRow(2, new Vector4(0f, x2, x, 0f));
-		matrix4x.SetRow(3, new Vector4(0f, 0f, 0f, 1f));
-		Matrix4x4 matrix4x2 = new Matrix4x4();
-		matrix4x2.SetRow(0, new Vector4(y, 0f, y2, 0f));
-		matrix4x2.SetRow(1, new Vector4(0f, 1f, 0f, 0f));
-		matrix4x2.SetRow(2, new Vector4(-y2, 0f, y, 0f));
-		matrix4x2.SetRow(3, new Vector4(0f, 0f, 0f, 1f));
-		Matrix4x4 matrix4x3 = new Matrix4x4();
-		matrix4x3.SetRow(0, new Vector4(z, -z2, 0f, 0f));
-		matrix4x3.SetRow(1, new Vector4(z2, z, 0f, 0f));
-		matrix4x3.SetRow(2, new Vector4(0f, 0f, 1f, 0f));
-		matrix4x3.SetRow(3, new Vector4(0f, 0f, 0f, 1f));
+		float cosX = Mathf.Cos(r.x);
+		float cosY = Mathf.Cos(r.y);
+		float cosZ = Mathf.Cos(r.z);
+		float sinX = Mathf.Sin(r.x);
+		float sinY = Mathf.Sin(r.y);
+		float sinZ = Mathf.Sin(r.z);
+        Matrix4x4 rotationX = new Matrix4x4();
+        rotationX.SetRow(0, new Vector4(1f, 0f, 0f, 0f));
+		rotationX.SetRow(1, new Vector4(0f, cosX, -sinX, 0f));
+		rotationX.SetRow(2, new Vector4(0f, sinX, cosX, 0f));
+		rotationX.SetRow(3, new Vector4(0f, 0f, 0f, 1f));
+		Matrix4x4 rotationY = new Matrix4x4();
+		rotationY.SetRow(0, new Vector4(cosY, 0f, sinY, 0f));
+		rotationY.SetRow(1, new Vector4(0f, 1f, 0f, 0f));
+		rotationY.SetRow(2, new Vector4(-sinY, 0f, cosY, 0f));
+		rotationY.SetRow(3, new Vector4(0f, 0f, 0f, 1f));
+		Matrix4x4 rotationZ = new Matrix4x4();
+		rotationZ.SetRow(0, new Vector4(cosZ, -sinZ, 0f, 0f));
+		rotationZ.SetRow(1, new Vector4(sinZ, cosZ, 0f, 0f));
+		rotationZ.SetRow(2, new Vector4(0f, 0f, 1f, 0f));
+		rotationZ.SetRow(3, new Vector4(0f, 0f, 0f, 1f));
 		// Ry * Rx * Rz turns a column vector by Z, then X, then Y, Unity's Euler order, so the
 		// object given these angles below stays in step.
-		Matrix4x4 matrix4x4 = matrix4x2 * matrix4x * matrix4x3;
+		Matrix4x4 rotation = rotationY * rotationX * rotationZ;
 		// The same product, written out term by term.
-		matrix4x4.SetRow(0, new Vector4(y * z + y2 * x2 * z2, -y * z2 + y2 * x2 * z, y2 * x, 0f));
-		matrix4x4.SetRow(1, new Vector4(x * z2, x * z, -x2, 0f));
-		matrix4x4.SetRow(2, new Vector4(-y2 * z + y * x2 * z2, y2 * z2 + y * x2 * z, y * x, 0f));
-		matrix4x4.SetRow(3, new Vector4(0f, 0f, 0f, 1f));
-		return matrix4x4;
+		rotation.SetRow(0, new Vector4(cosY * cosZ + sinY * sinX * sinZ, -cosY * sinZ + sinY * sinX * cosZ, sinY * cosX, 0f));
+		rotation.SetRow(1, new Vector4(cosX * sinZ, cosX * cosZ, -sinX, 0f));
+		rotation.SetRow(2, new Vector4(-sinY * cosZ + cosY * sinX * sinZ, sinY * sinZ + cosY * sinX * cosZ, cosY * cosX, 0f));
+		rotation.SetRow(3, new Vector4(0f, 0f, 0f, 1f));
+		return rotation;
 	}
 
 	public Transform pivot;
