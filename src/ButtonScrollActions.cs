@@ -32,7 +32,7 @@ public class ButtonScrollActions
 		scrollClickArea = ClickArea;
 		cam = Cam;
 		padVal=ScrollPading;
-		fector = ((float)cam.orthographicSize * 2f) / (float)Screen.height / transformToScroll.parent.lossyScale.y;
+		fector = cam.orthographicSize * 2f / Screen.height / transformToScroll.parent.lossyScale.y;
 		wantedPos = startingPos;
 		buttonTlist = BL;
 		activeButton = null;

@@ -23,7 +23,7 @@ public class CombineChildren : MonoBehaviour {
 		
 		for (int i=0; i<filters.Length; i++)
 		{
-			MeshFilter filter = (MeshFilter)(filters[i] as MeshFilter);
+			MeshFilter filter = filters[i] as MeshFilter;
 			Renderer curRenderer = filters[i].renderer;
 			MeshCombineUtility.MeshInstance instance = new  MeshCombineUtility.MeshInstance ();
 			instance.mesh = filter.sharedMesh;

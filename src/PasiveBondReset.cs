@@ -25,8 +25,8 @@ public class PasiveBondReset : MonoBehaviour
 	}
 	void PasiveUpdate()
 	{
-		Vector4 pZero =(Vector4) PTC.getPositionZero(this.myTransform.position);
-		Vector4 boundsTmp = BondsDebug.rotater(this.myTransform.eulerAngles * Mathf.Deg2Rad) * (Vector4)(pZero );
+		Vector4 pZero = PTC.getPositionZero(this.myTransform.position);
+		Vector4 boundsTmp = BondsDebug.rotater(this.myTransform.eulerAngles * Mathf.Deg2Rad) * pZero;
 		boundsTmp.x = boundsTmp.x/ myTransform.lossyScale.x;
 		boundsTmp.y = boundsTmp.y/ myTransform.lossyScale.y;
 		boundsTmp.z = boundsTmp.z/ myTransform.lossyScale.z;
