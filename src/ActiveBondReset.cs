@@ -36,7 +36,6 @@ public class ActiveBondReset : MonoBehaviour {
 	void OnDrawGizmosSelected()
 	{
 		Vector3 center   = renderer.bounds.center; 
-		float magnitude  = renderer.bounds.extents.magnitude;
 		Vector3 extents   = renderer.bounds.extents; 
 		Gizmos.color = Color.red;
 		Gizmos.DrawWireCube(center, extents * 2);

@@ -27,7 +27,6 @@ public class BondsDebug: MonoBehaviour
     {
             //Draw its actual bounds
             Vector3 center = renderer.bounds.center;
-            float radius = renderer.bounds.extents.magnitude;
             Vector3 size = renderer.bounds.size;
             Gizmos.color = Color.red;
             Gizmos.DrawWireCube(center, size);

@@ -52,18 +52,13 @@ public class ButtonScrollActions
 	public int VerticalScroll (float min, float max)
 	{
 
-		Transform scCArea = scrollClickArea;
-		Transform scGO = ScrollGO;
-		Vector3 sGopos = scGO.localPosition;
+		Vector3 sGopos = ScrollGO.localPosition;
 		float force = 0f;
-		float mPos = 0;
-		float egoM = 0;
-		int bIndex = 0;
 
 
 		if (Input.GetMouseButtonDown (0)) {
 			FirstAutoScrol=false;
-			if (this.isClicked (scCArea)) {
+			if (this.isClicked (scrollClickArea)) {
 				MouseClicked = true;
 				mouseStart = Input.mousePosition.y;
 				startGroupPos = sGopos.y;
@@ -85,7 +80,6 @@ public class ButtonScrollActions
 
 
 			float y = this.mouseStart - Input.mousePosition.y;
-			mPos = Input.mousePosition.y;
 
 			this.wantedPos = this.startGroupPos - (y * this.fector);
 
@@ -101,7 +95,6 @@ public class ButtonScrollActions
 			sGopos.y = Mathf.Lerp (sGopos.y, this.wantedPos, Time.deltaTime * 25f);
 
 
-			egoM = Input.mousePosition.y;
 
 			force = this.wantedPos - this.PrivousWantedPos;
 			PrivousWantedPos = wantedPos;
@@ -185,7 +178,7 @@ public class ButtonScrollActions
 
 		}
 
-		scGO.localPosition = sGopos;
+		ScrollGO.localPosition = sGopos;
 
 		return -1;
 

@@ -23,7 +23,6 @@ public class CheckPointScript : MonoBehaviour {
 	{
 		if(PlayerPrefs.HasKey("totalUnlockedCp"))
 		{
-			int id=PlayerPrefs.GetInt("totalUnlockedCp");
 			ZonesCleared[0]=PlayerPrefs.GetInt("ZonesCleared[0]");
 			ZonesCleared[1]=PlayerPrefs.GetInt("ZonesCleared[1]");
 

@@ -126,7 +126,6 @@ public class MusicManager : MonoBehaviour {
 	void PlayVoice( Sounds s)
 	{
 
-		bool played = false;
 		for( int activeAgent = 0; activeAgent < voiceSource.Length; ++activeAgent ) 
 		{
 			//if it is not playing, play a random clip of this sound
@@ -134,7 +133,6 @@ public class MusicManager : MonoBehaviour {
 			{
 				voiceSource[activeAgent].clip  = voiceList[voiceindexList[(int)s][Random.Range(0,voiceindexList[(int)s].Length)]];
 				voiceSource[activeAgent].Play();
-				played = true;
 				break;
 			}
 		}

@@ -268,7 +268,6 @@ public class ObstacleManager : MonoBehaviour
         }
         tempObs.SetActive(true);
         tempObs.transform.name = t.name;
-        Vector3 tempPos = t.position;
         tempObs.transform.position = t.position;
         tempObs.transform.rotation = t.rotation;
         tempObs.transform.localScale = t.localScale;

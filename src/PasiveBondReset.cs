@@ -37,7 +37,6 @@ public class PasiveBondReset : MonoBehaviour
     {
         //Draw its actual bounds
         Vector3 center = renderer.bounds.center;
-        float radius = renderer.bounds.extents.magnitude;
         Vector3 size = renderer.bounds.size;
         Gizmos.color = Color.red;
         Gizmos.DrawWireCube(center, size);

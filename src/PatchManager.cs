@@ -10,7 +10,6 @@ public class PatchManager
     {
         patchPrefabList = p;
         
-        int a = 0;
         patchList = new GameObject[patchPrefabList.Length][][];
 
         for (int i = 0; i < patchPrefabList.Length; i++)
@@ -33,7 +32,6 @@ public class PatchManager
 
     public void reset()
     {
-        int a = 0;
         for (int i = 0; i < patchPrefabList.Length; i++)
         {
             for (int j = 0; j < patchPrefabList[i].Length; j++)

@@ -99,8 +99,7 @@ public class PatchTerrainController : MonoBehaviour
         one += ((offset * Mathf.Sin(t)) * Amplification);
         Vector4 vec = Vector4.Normalize(one - zero);
         
-        Vector3 angle = new Vector3(-(Mathf.Atan2(vec.y, vec.z)), 1.57f - (Mathf.Atan2(vec.z, vec.x)), (0));
-        return angle;
+        return new Vector3(-(Mathf.Atan2(vec.y, vec.z)), 1.57f - (Mathf.Atan2(vec.z, vec.x)), (0));
     }
 
     public Vector3 getPosition(Vector3 Pos)

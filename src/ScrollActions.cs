@@ -57,16 +57,12 @@ public class ScrollActions{
 
 
 	private void ScrollY(float min, float max){
-		Transform clekArea = scrollClickArea;
-		Transform GO = ScrollGO;
-		Vector3 pos = GO.localPosition;
+		Vector3 pos = ScrollGO.localPosition;
         float value = 0;
-        float currentMousePos = 0;
-        float currentOff = 0;
 		if (Input.GetMouseButtonDown(0))
         {
             FirstAutoScrol = false;
-			if(isClicked(clekArea)){
+			if(isClicked(scrollClickArea)){
 				MouseClicked=true;
 				mouseStart=Input.mousePosition.y;
 				startGroupPos=pos.y;
@@ -75,7 +71,6 @@ public class ScrollActions{
 
 		if(MouseClicked){
 		    float offSet = mouseStart - Input.mousePosition.y;
-            currentMousePos = Input.mousePosition.y;
             wantedPos = startGroupPos - offSet * fector;
             if (min < max)
                 wantedPos = Mathf.Clamp(wantedPos, min - padVal,max+ padVal);
@@ -83,7 +78,6 @@ public class ScrollActions{
                 wantedPos = Mathf.Clamp(wantedPos, max - padVal, min + padVal);
 			pos.y = Mathf.Lerp(pos.y, wantedPos, Time.deltaTime * 25);
 
-            currentOff =  Input.mousePosition.y;
             value = wantedPos - PrivousWantedPos;
             PrivousWantedPos = wantedPos;
             if (Input.GetMouseButtonUp(0))
@@ -103,22 +97,18 @@ public class ScrollActions{
             else
                 pos.y = Mathf.Lerp(pos.y, wantedPos, Time.deltaTime * 6);
         }
-	    GO.localPosition = pos;
+	    ScrollGO.localPosition = pos;
 	}
 
 
     private void ScrollYAuto(float min, float max)
     {
-        Transform clekArea = scrollClickArea;
-        Transform GO = ScrollGO;
-        Vector3 pos = GO.localPosition;
+        Vector3 pos = ScrollGO.localPosition;
         float value = 0;
-        float currentMousePos = 0;
-        float currentOff = 0;
         if (Input.GetMouseButtonDown(0))
         {
             FirstAutoScrol = false;
-            if (isClicked(clekArea))
+            if (isClicked(scrollClickArea))
             {
                 MouseClicked = true;
                 mouseStart = Input.mousePosition.y;
@@ -129,7 +119,6 @@ public class ScrollActions{
         if (MouseClicked)
         {
             float offSet = mouseStart - Input.mousePosition.y;
-            currentMousePos = Input.mousePosition.y;
             wantedPos = startGroupPos - offSet * fector;
             if (min < max)
                 wantedPos = Mathf.Clamp(wantedPos, min -padVal, max +padVal);
@@ -137,7 +126,6 @@ public class ScrollActions{
                 wantedPos = Mathf.Clamp(wantedPos, max-padVal, min+padVal);
             pos.y = Mathf.Lerp(pos.y, wantedPos, Time.deltaTime * 25);
 
-            currentOff = Input.mousePosition.y;
             value = wantedPos - PrivousWantedPos;
             PrivousWantedPos = wantedPos;
             if (Input.GetMouseButtonUp(0))
@@ -156,16 +144,14 @@ public class ScrollActions{
                 wantedPos += Time.deltaTime*0.3f;
             pos.y = Mathf.Lerp(pos.y, wantedPos, Time.deltaTime * 6);
         }
-        GO.localPosition = pos;
+        ScrollGO.localPosition = pos;
     }
 
 
     private void ScrollX(float min, float max){
-		Transform clekArea = scrollClickArea;
-		Transform GO = ScrollGO;
-		Vector3 pos = GO.localPosition;
+		Vector3 pos = ScrollGO.localPosition;
 		if(Input.GetMouseButtonDown(0)){
-			if(isClicked(clekArea)){
+			if(isClicked(scrollClickArea)){
 				MouseClickedX=true;
 				mouseStartX=Input.mousePosition.x;
 				startGroupPosX=pos.x;
@@ -193,7 +179,7 @@ public class ScrollActions{
                 wantedPosX = Mathf.Clamp(wantedPosX, max, min);
             pos.x = Mathf.Lerp(pos.x, wantedPosX, Time.deltaTime * 25);
         }
-        GO.localPosition = pos;
+        ScrollGO.localPosition = pos;
 
 	}
 	
