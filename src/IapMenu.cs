@@ -298,7 +298,7 @@ public class IapMenu : MonoBehaviour {
 		yield return new WaitForSeconds (3);
 
 		
-		if (mb == 0) {
+		if (mb == MassageBehaviour.showMassageAndCancle) {
 			
 			BusyGroup.gameObject.SetActive(false);
 	

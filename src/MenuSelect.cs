@@ -98,7 +98,7 @@ public class MenuSelect : MonoBehaviour {
         for (int i = 0; i < menuList.Length; i++)
         {
             menuList[i].localPosition = new Vector3(20, 0, 0);
-            if(i != 5)
+            if(i != (int)Menus.iap)
             {
                 menuList[i].gameObject.SetActive(false);
             }
