@@ -19,7 +19,7 @@ public class ActiveBondReset : MonoBehaviour {
 
 
 		Vector4 vec = BondsDebug.rotater (myTransform.eulerAngles * Mathf.Deg2Rad) *
-			(Vector4)(PTC.getPositionZero(myTransform.position));
+			PTC.getPositionZero(myTransform.position);
 		
 		//when giving any angle of rotation to transform it results in basaltically scaling of the objects in a random diminsion so it has to be removed by this dirty work around
 		vec.x = vec.x / myTransform.lossyScale.x;
